@@ -1,6 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
+// The callback gets the event id, this tank, the related object and a text message.
+public delegate void TK_TankEventHandler(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param);
+
 [System.Serializable]
 public class TK_TankCtl : MonoBehaviour {
 	
@@ -74,7 +77,7 @@ public class TK_TankCtl : MonoBehaviour {
 	private Transform compass; //Dummy object to check direction of move
 	
 	//UnityScript should be set in a call back function
-	public Boo.Lang.ICallable CallBackFunction; // call back function. (ex. OnTankEventHandler)
+	public TK_TankEventHandler CallBackFunction; // call back function. (ex. OnTankEventHandler)
 	
 	//Temporary data
 	public Vector3 lastAimPos = Vector3.zero; //Position of the last shot
@@ -578,7 +581,7 @@ public class TK_TankCtl : MonoBehaviour {
 		{
 			// The callback gets the event id, this tank, the related object and a text message, in
 			// that order.
-			CallBackFunction.Call(new object[] { eid, this, go, param });
+			CallBackFunction(eid, this, go, param);
 		}else
 		{
 			Debug.Log("in TankCtl, no CallBackFunction available... in SendEventToMother, gameObject.name = " + this.gameObject.name );

@@ -1,0 +1,37 @@
+/// <summary>
+/// Events a tank sends to its CallBackFunction.
+/// </summary>
+public enum TK_EVENT {
+	OnHello,
+	OnCollision,
+	OnReadyToFire,
+	OnOutOfGas,
+	OnMoveDone,
+	OnHit,
+	OnOutOfAmmo,
+	OnGetItem,
+	OnDetectTank,
+	OnDetectItem,
+	OnBye
+}
+
+/// <summary>
+/// The part of a tank that a shell hits; Unknown is what new TK_HIT_PART() gives.
+/// </summary>
+public enum TK_HIT_PART {
+	Unknown,
+	Body,
+	Turret,
+	LeftTrack,
+	RightTrack
+}
+
+/// <summary>
+/// The side of the part that a shell hits.
+/// </summary>
+public enum TK_HIT_REGION {
+	Front,
+	Left,
+	Right,
+	Rear
+}

@@ -25,6 +25,24 @@ public static class Kit {
 		Events.Add(eid + " " + tkCtl.tankID + (eid == TK_EVENT.OnHit || eid == TK_EVENT.OnGetItem ? " " + param : ""));
 	}
 
+	/// <summary>What the action prints (Debug.Log).</summary>
+	public static string Output(System.Action action) {
+		TextWriter was = System.Console.Out;
+		StringWriter output = new StringWriter();
+		System.Console.SetOut(output);
+		try { action(); } finally { System.Console.SetOut(was); }
+		return output.ToString();
+	}
+
+	/// <summary>The tank in the scene with that tankID, else null.</summary>
+	public static TK_TankCtl Tank(string tankID) {
+		foreach (GameObject go in Host.Roots) {
+			TK_TankCtl t = (TK_TankCtl)go.GetComponent(typeof(TK_TankCtl));
+			if (t && t.tankID == tankID) return t;
+		}
+		return null;
+	}
+
 	/// <summary>Spawns a tank that records its events, and runs a frame so that it sets itself up.</summary>
 	public static TK_TankCtl Spawn(string tankID, string tankInfoID, Vector3 pos, float heading) {
 		TK_TankCtl tank = Manager.SpawnTank(tankID, "Team" + tankID, tankInfoID, pos, Quaternion.Euler(0, heading, 0));

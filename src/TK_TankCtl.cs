@@ -875,8 +875,10 @@ public class TK_TankCtl : MonoBehaviour {
 		else
 		{
 			float angle = GetSignedAngleFromTransform(this.gameObject.transform, aimTargetPos);
-			if (autoFireFlag) BodyRotateByDirection((int)angle);
-			AimGun(aimTargetPos);
+			// As with a turret, the gun is aimed only once the body points at the target; aiming it
+			// while the body turns on the spot would mark the aim as done and stop the turn.
+			if (autoFireFlag && (int)angle != 0) BodyRotateByDirection((int)angle);
+			else AimGun(aimTargetPos);
 		}
 	}
 	

@@ -33,7 +33,7 @@ public class SceneTests {
 	public void SpawnedTankTakesItsSpecsAndSetsItselfUp() {
 		Kit.Load("Kit");
 		TK_TankCtl t = Kit.Spawn("P1", "TANK4", new Vector3(5, 0, 5), 90);
-		Assert.Equal(new[] { "OnHello P1", "OnReadyToFire P1" }, Kit.Events);
+		Assert.Equal(new[] { TK_EVENT.OnHello, TK_EVENT.OnReadyToFire }, Kit.Events.ConvertAll(e => e.eid));
 		Assert.Equal(("HeavyTank", 150, 40000f, "SHELL1"), (t.name, t.currentArmor, t.rigidbody.mass, t.shellInfo.id));
 		Assert.Equal(("Turret", "Cannon", "FirePoint"), (t.turretObj.name, t.gunObj.name, t.spawnPoint.name));
 		Assert.True(t.leftTrack.onGroundFlag && t.rightTrack.onGroundFlag);
@@ -82,7 +82,7 @@ public class SceneTests {
 		t.currentFuel = 0.5f;
 		Host.HoldKey(KeyCode.W, 40);
 		Assert.Equal(0, t.currentFuel);
-		Assert.Contains("OnOutOfGas PlayerTank", Kit.Events);
+		Assert.NotEmpty(Kit.Of(TK_EVENT.OnOutOfGas, "PlayerTank"));
 		Host.RunFrames(100);
 		Assert.Equal(0, t.currentVelocity);
 	}
@@ -96,7 +96,7 @@ public class SceneTests {
 		TK_TankCtl t = Kit.Spawn("P1", "TANK0", Vector3.zero, 0);
 		t.SetGear(1);
 		for (int i = 0; i < 300 && !t.collisionFlag; i++) Host.RunFrames(1);
-		Assert.Contains("OnCollision P1", Kit.Events);
+		Assert.Equal("Wall", Kit.Of(TK_EVENT.OnCollision, "P1")[0].go.name);
 		t.SetGear(1);
 		Assert.Equal(0, t.gearStatus);
 		t.SetGear(0);

@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>Scenes as the example builds them, with no saved preferences, and a record of tank events.</summary>
 public static class Kit {
-	public static readonly List<string> Events = new List<string>();
+	public static readonly List<(TK_EVENT eid, TK_TankCtl tank, GameObject go, string param)> Events = new List<(TK_EVENT, TK_TankCtl, GameObject, string)>();
 
 	public static void Load(string scene) {
 		File.Delete("PlayerPrefs.txt");
@@ -21,8 +21,11 @@ public static class Kit {
 
 	public static T Demo<T>() where T : Component { return (T)GameObject.Find("DemoCtl").GetComponent(typeof(T)); }
 
-	public static void Record(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param) {
-		Events.Add(eid + " " + tkCtl.tankID + (eid == TK_EVENT.OnHit || eid == TK_EVENT.OnGetItem ? " " + param : ""));
+	public static void Record(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param) { Events.Add((eid, tkCtl, go, param)); }
+
+	/// <summary>The recorded events of that kind from the tank with that tankID.</summary>
+	public static List<(TK_EVENT eid, TK_TankCtl tank, GameObject go, string param)> Of(TK_EVENT eid, string tankID) {
+		return Events.FindAll(e => e.eid == eid && e.tank.tankID == tankID);
 	}
 
 	/// <summary>What the action prints (Debug.Log).</summary>

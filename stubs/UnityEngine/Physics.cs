@@ -191,16 +191,26 @@ namespace UnityEngine {
 		private static bool Overlap(Collider a, Collider b) {
 			SphereCollider sa = a as SphereCollider, sb = b as SphereCollider;
 			if (sa != null && sb != null) return (sa.WorldCenter - sb.WorldCenter).magnitude <= sa.radius + sb.radius;
-			if (sa != null || sb != null) {
-				SphereCollider s = sa ?? sb;
-				Bounds box = (sa != null ? b : a).bounds;
-				Vector3 c = s.WorldCenter, min = box.min, max = box.max;
-				Vector3 nearest = new Vector3(Mathf.Clamp(c.x, min.x, max.x), Mathf.Clamp(c.y, min.y, max.y), Mathf.Clamp(c.z, min.z, max.z));
-				return (nearest - c).magnitude <= s.radius;
+			if (sa != null) return (b.ClosestPoint(sa.WorldCenter) - sa.WorldCenter).magnitude <= sa.radius;
+			if (sb != null) return (a.ClosestPoint(sb.WorldCenter) - sb.WorldCenter).magnitude <= sb.radius;
+			return BoxesOverlap((BoxCollider)a, (BoxCollider)b);
+		}
+
+		/// <summary>Two turned boxes meet unless one of the 15 separating axes parts them.</summary>
+		private static bool BoxesOverlap(BoxCollider a, BoxCollider b) {
+			Vector3[] ea = { a.transform.right, a.transform.up, a.transform.forward }, eb = { b.transform.right, b.transform.up, b.transform.forward };
+			Vector3 ha = a.size * 0.5f, hb = b.size * 0.5f;
+			Vector3 d = b.transform.TransformPoint(b.center) - a.transform.TransformPoint(a.center);
+			List<Vector3> axes = new List<Vector3>(ea);
+			axes.AddRange(eb);
+			foreach (Vector3 u in ea) foreach (Vector3 v in eb) axes.Add(Vector3.Cross(u, v));
+			foreach (Vector3 n in axes) {
+				if (n.sqrMagnitude < 1e-6f) continue;
+				float ra = Math.Abs(Vector3.Dot(ea[0], n)) * ha.x + Math.Abs(Vector3.Dot(ea[1], n)) * ha.y + Math.Abs(Vector3.Dot(ea[2], n)) * ha.z;
+				float rb = Math.Abs(Vector3.Dot(eb[0], n)) * hb.x + Math.Abs(Vector3.Dot(eb[1], n)) * hb.y + Math.Abs(Vector3.Dot(eb[2], n)) * hb.z;
+				if (Math.Abs(Vector3.Dot(d, n)) > ra + rb + 1e-4f) return false;
 			}
-			Bounds ba = a.bounds, bb = b.bounds;
-			return ba.min.x <= bb.max.x && bb.min.x <= ba.max.x && ba.min.y <= bb.max.y && bb.min.y <= ba.max.y
-				&& ba.min.z <= bb.max.z && bb.min.z <= ba.max.z;
+			return true;
 		}
 
 		/// <summary>One step after FixedUpdate: overlap tests, then the trigger and collision messages.</summary>

@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace UnityScript.Lang {
 	/// <summary>UnityScript's growable array of objects.</summary>
-	public class Array : IEnumerable {
+	public class Array {
 		private readonly List<object> items = new List<object>();
 
 		public int length { get { return items.Count; } }
@@ -16,8 +16,6 @@ namespace UnityScript.Lang {
 		}
 
 		public void Push(object item) { items.Add(item); }
-
-		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 	}
 
 	/// <summary>UnityScript's global functions.</summary>

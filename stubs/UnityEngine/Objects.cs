@@ -33,7 +33,6 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		/// <summary>Removes the object (with its children) at the end of the frame.</summary>
 		public static void Destroy(Object obj) { Scene.Destroy(obj, false); }
@@ -63,7 +62,6 @@ namespace UnityEngine {
 		public Transform transform { get; private set; }
 
 		public GameObject(string name) : this(name, true) { }
-		public GameObject() : this("New Game Object", true) { }
 
 		internal GameObject(string name, bool joinScene) {
 			this.name = name;
@@ -123,7 +121,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
 		public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
 		public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }

@@ -17,7 +17,6 @@ namespace UnityEngine {
 		public static float value { get { return (float)rng.NextDouble(); } }
 		/// <summary>min included, max excluded.</summary>
 		public static int Range(int min, int max) { return min < max ? rng.Next(min, max) : min; }
-		public static float Range(float min, float max) { return min + (max - min) * value; }
 	}
 
 	public static class Debug {

@@ -136,28 +136,19 @@ public class CombatTests {
 		Assert.True(ball != null && ball.transform.position.z > 5);
 	}
 
-	[Fact]
-	public void AutoAimTurnsTurretAndGunToTheTargetAndFires() {
+	[Theory]
+	[InlineData("TANK0")]
+	[InlineData("TANK8")]
+	public void AutoAimTurnsTheTurretOrWithNoTurretTheBodyAndTheGunToTheTargetAndFires(string tankInfoID) {
 		Kit.Load("Kit");
-		TK_TankCtl me = Kit.Spawn("P1", "TANK0", Vector3.zero, 0);
-		TK_TankCtl target = Kit.Spawn("E1", "TANK4", new Vector3(25, 0, 25), 0);
-		me.aimTarget = target.transform;
-		me.autoFireFlag = true;
-		Host.RunFrames(150);
-		Assert.InRange(Vector3.Angle(me.turretObj.transform.forward, new Vector3(1, 0, 1)), 0, 3);
-		Assert.Equal(Vector3.forward, me.transform.forward);
-		Assert.NotEmpty(Kit.Of(TK_EVENT.OnHit, "E1"));
-	}
-
-	[Fact]
-	public void AutoAimWithNoTurretTurnsTheBodyAndFires() {
-		Kit.Load("Kit");
-		TK_TankCtl me = Kit.Spawn("P1", "TANK8", Vector3.zero, 0);
+		TK_TankCtl me = Kit.Spawn("P1", tankInfoID, Vector3.zero, 0);
 		TK_TankCtl target = Kit.Spawn("E1", "TANK4", new Vector3(30, 0, 30), 0);
 		me.aimTarget = target.transform;
 		me.autoFireFlag = true;
 		Host.RunFrames(300);
-		Assert.InRange(Vector3.Angle(me.transform.forward, new Vector3(1, 0, 1)), 0, 3);
+		Transform aimer = me.turretObj ? me.turretObj.transform : me.transform;
+		Assert.InRange(Vector3.Angle(aimer.forward, new Vector3(1, 0, 1)), 0, 3);
+		if (me.turretObj) Assert.Equal(Vector3.forward, me.transform.forward);
 		Assert.NotEmpty(Kit.Of(TK_EVENT.OnHit, "E1"));
 	}
 

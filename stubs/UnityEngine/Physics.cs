@@ -254,7 +254,7 @@ namespace UnityEngine {
 		}
 
 		private static void SendCollision(string message, List<(Collider, Collider)> pairs) {
-			if (pairs.Exists(p => p.Item1.Gone || p.Item2.Gone)) pairs = pairs.FindAll(p => !p.Item1.Gone && !p.Item2.Gone);
+			pairs = pairs.FindAll(p => !p.Item1.Gone && !p.Item2.Gone);
 			if (pairs.Count == 0) return;
 			Deliver(message, pairs.ConvertAll(p => p.Item1), MakeCollision(pairs, false));
 			Deliver(message, pairs.ConvertAll(p => p.Item2), MakeCollision(pairs, true));

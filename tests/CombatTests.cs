@@ -75,8 +75,13 @@ public class CombatTests {
 		Host.RunFrames(15);
 		Assert.Equal((0, true), (enemy.currentArmor, enemy.destroyedFlag));
 		Assert.Single(Kit.Of(TK_EVENT.OnBye, "EnemyTank"));
+		// The enemy may be the same tank as the player's: a new name keeps Find off the player's tank.
+		string myName = me.name;
+		me.name = "Me";
 		Assert.NotNull(GameObject.Find(enemy.name + "/" + enemy.name + "_damaged(Clone)"));
 		Assert.Null(GameObject.Find(enemy.name + "/" + enemy.name + "_Model_Track"));
+		Assert.NotNull(GameObject.Find("Me/" + myName + "_Model_Track"));
+		me.name = myName;
 		enemy.ProcessHit(me, 50, TK_HIT_PART.Body, TK_HIT_REGION.Front);
 		Assert.Equal(2, Kit.Of(TK_EVENT.OnHit, "EnemyTank").Count);
 		Host.RunFrames(390);

@@ -13,6 +13,8 @@ public class TK_DummyTankCtl : MonoBehaviour {
 	
 	public UnityScript.Lang.Array collArray;
 	
+	private bool failed;
+	
 	public virtual void Start() {
 		collArray = new UnityScript.Lang.Array();
 	}
@@ -41,9 +43,11 @@ public class TK_DummyTankCtl : MonoBehaviour {
 	
 	public virtual void OnCollisionEnter(Collision collision){
 		Debug.Log("Huk "+ collision.gameObject.name);
-		// Any non-Terrain contact fails the spot at once; Terrain contacts are kept for the check
-		// at rest.
+		// Any non-Terrain contact fails the spot at once, calling back only for the first one
+		// before Destroy takes effect; Terrain contacts are kept for the check at rest.
+		if(failed) return;
 		if(collision.gameObject.name != "Terrain") {
+			failed = true;
 			callbackF.Call(new object[] { false, tankID, teamID, tankInfoID, pos, rot});
 			Destroy(this.gameObject);
 		}

@@ -1118,7 +1118,7 @@ public class TK_TankCtl : MonoBehaviour {
 					// it back, each from reboundPosition rather than the current position. Step 4
 					// is 2.6 * 4 * 0.005 = 0.052 units.
 					reboundTargetPos = reboundPosition +
-						this.gameObject.transform.TransformDirection(gunObj.transform.forward).normalized * (int)((reboundPaceIdx % 2 == 1) ? 1 : -1) * reboundZValue * 0.005f;
+						gunObj.transform.forward.normalized * (int)((reboundPaceIdx % 2 == 1) ? 1 : -1) * reboundZValue * 0.005f;
 					this.gameObject.transform.position = reboundTargetPos;
 					reboundPaceIdx--;
 				}

@@ -28,7 +28,7 @@ public class IP_i18nUtil {
 		
 		// Lines are split on newline only; a carriage return left at a line end is removed by Trim
 		// for GLOBAL and SCENE lines but stays in UI and INCODE values.
-		string[] aryOfText = textBuffer.Split("\n"[0] );
+		string[] aryOfText = textBuffer.Split('\n');
 		// load Language.tab by id ex) common.eng
 		for(int i=0; i< aryOfText.Length; i++){
 			

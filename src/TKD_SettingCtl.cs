@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Settings demo scene: cycles through every tank the manager knows, shows its stats, buys stored
@@ -27,7 +25,7 @@ public class TKD_SettingCtl : MonoBehaviour
 	/// </summary>
 	public virtual void CallBackFunc(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param)
 	{
-		string[] paramArr = param.Split(";"[0]);
+		string[] paramArr = param.Split(';');
 		TK_ItemCtl tkItemCtl = null;
 		TK_TankCtl enemyTKCtl = null;
 	}
@@ -47,20 +45,14 @@ public class TKD_SettingCtl : MonoBehaviour
 		// idx counts keys in enumeration order, so myTankIdx matches the position of the stored ID
 		// in tankIDarr. If the ID is not found, myTankIdx keeps its previous value (0 at start).
 		int idx = 0;
+		foreach (object tankKey in tankMngObj.tankInfoTable.Keys)
 		{
-			object tankKey = null;
-			IEnumerator tankKeys = UnityRuntimeServices.GetEnumerator(tankMngObj.tankInfoTable.Keys);
-			while (tankKeys.MoveNext())
+			tankIDarr.Push(tankKey.ToString());
+			if (myTankID == tankKey.ToString())
 			{
-				tankKey = tankKeys.Current;
-				tankIDarr.Push(tankKey.ToString());
-				UnityRuntimeServices.Update(tankKeys, tankKey);
-				if (myTankID == tankKey.ToString())
-				{
-					myTankIdx = idx;
-				}
-				idx++;
+				myTankIdx = idx;
 			}
+			idx++;
 		}
 		// Must come after tankIDarr is filled, because SpawnTank indexes into it with myTankIdx.
 		SpawnTank();

@@ -18,7 +18,7 @@ public class TKD_Tutorial_2 : MonoBehaviour
 	/// </summary>
 	public virtual void CallBackFunc(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param)
 	{
-		string[] paramArr = param.Split(";"[0]);
+		string[] paramArr = param.Split(';');
 		TK_ItemCtl tkItemCtl = null;
 		TK_TankCtl enemyTKCtl = null;
 		TK_EVENT eventId = eid;

@@ -103,6 +103,4 @@ public class TK_Ball : MonoBehaviour {
 		Destroy(gameObject);
 		
 	}
-	
-	public virtual void Main(){}
 }

@@ -53,6 +53,4 @@ public class TK_DummyTankCtl : MonoBehaviour {
 		}
 		else collArray.Push(collision);
 	}
-	
-	public virtual void Main(){}
 }

@@ -41,5 +41,4 @@ public class TK_ItemCtl : MonoBehaviour {
 		}
 		
 	}
-	public virtual void Main(){}
 }

@@ -30,7 +30,7 @@ public class TK_Manager : MonoBehaviour {
 	/// </summary>
 	public virtual GameObject GetGameObjectByName (string name) {
 		int idx = 0; // local
-		string[] sa = name.Split(("/"[0]));
+		string[] sa = name.Split('/');
 	
 		if(sa[1] == "Tank") {
 			for(idx = 0; idx < tankModels.Length; idx++) {
@@ -173,7 +173,7 @@ public class TK_Manager : MonoBehaviour {
 		int numLine = 0;
 		string thisLine = null;
 		
-		string[] linesOfTextConfig = param.Split(("\n"[0]));
+		string[] linesOfTextConfig = param.Split('\n');
 		
 		int lineRange = 0;
 		
@@ -504,7 +504,7 @@ public class TK_Manager : MonoBehaviour {
 							
 							case "bodyCenter":
 								// Expects exactly "x,y,z"; fewer parts throw.
-								string[] list = val.Split((","[0]));
+								string[] list = val.Split(',');
 								tankInfo.bodyCenter = new Vector3(UnityBuiltins.parseFloat(list[0]), UnityBuiltins.parseFloat(list[1]), UnityBuiltins.parseFloat(list[2]));
 							break;
 							
@@ -717,7 +717,7 @@ public class TK_Manager : MonoBehaviour {
 		for(idx = 0; idx < endIdx; idx++) {
 			// Each bought level adds its own "accel,speedFactor,rotFactor" entry; factors
 			// compound, e.g. two levels of 0.1 raise maxSpeed by 21%.
-			tList = upgradeInfo.val[idx].Split((","[0]));		// ATTENTION : Seperator for VAL is a COMMA!!
+			tList = upgradeInfo.val[idx].Split(',');		// ATTENTION : Seperator for VAL is a COMMA!!
 			tankCtl.acceleration = tankCtl.acceleration + UnityBuiltins.parseFloat(tList[0]);
 			tankCtl.maxSpeed = tankCtl.maxSpeed + tankCtl.maxSpeed * UnityBuiltins.parseFloat(tList[1]);
 			tankCtl.rotationSpeed = tankCtl.rotationSpeed + tankCtl.rotationSpeed * UnityBuiltins.parseFloat(tList[2]);

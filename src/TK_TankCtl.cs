@@ -1129,6 +1129,4 @@ public class TK_TankCtl : MonoBehaviour {
 		// recoil leaves no net displacement.
 		if (reboundPaceIdx == 0) transform.position = reboundPosition;
 	}
-
-	public virtual void Main() { }
 }

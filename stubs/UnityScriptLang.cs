@@ -1,5 +1,4 @@
 // Stand-in for the UnityScript runtime library (UnityScript.Lang): only what the scripts call.
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -23,13 +22,5 @@ namespace UnityScript.Lang {
 		public static int parseInt(string value) { return int.Parse(value.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture); }
 
 		public static float parseFloat(string value) { return float.Parse(value.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture); }
-	}
-
-	/// <summary>What compiled UnityScript calls to run a for-in loop.</summary>
-	public static class UnityRuntimeServices {
-		public static IEnumerator GetEnumerator(object collection) { return ((IEnumerable)collection).GetEnumerator(); }
-
-		/// <summary>Writes a changed loop value back to a collection of value types; references need nothing.</summary>
-		public static void Update(IEnumerator enumerator, object value) { }
 	}
 }

@@ -33,7 +33,7 @@ public class TKD_SettingCtl : MonoBehaviour
 	public virtual void Start()
 	{
 		tankMngObj = ((TK_Manager)(GameObject.Find("TankKitManager").GetComponent(typeof(TK_Manager))));
-		upgradeInfo = new UserUpgradeInfo() as UserUpgradeInfo;
+		upgradeInfo = new UserUpgradeInfo();
 		upgradeInfo.LoadUpgradeInfo();
 		myTankID = PlayerPrefs.GetString("myTankID");
 		// An empty stored ID is treated as a first run: default to TANK0 and grant 100000 gold.
@@ -62,9 +62,9 @@ public class TKD_SettingCtl : MonoBehaviour
 	public virtual void SpawnTank()
 	{
 		// Removes the previous tank right away, so only one demo tank exists after switching.
-		if (((bool)myTankCtl))
+		if (myTankCtl)
 		{
-			UnityEngine.Object.DestroyImmediate(((Component)myTankCtl).gameObject);
+			UnityEngine.Object.DestroyImmediate(myTankCtl.gameObject);
 		}
 		myTankID = tankIDarr[myTankIdx].ToString();
 		// Saves the chosen tank so the next run starts on it.

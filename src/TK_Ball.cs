@@ -24,7 +24,7 @@ public class TK_Ball : MonoBehaviour {
 	
 	public virtual void Start()
 	{
-		((Collider)(SphereCollider)gameObject.GetComponent(typeof(SphereCollider))).isTrigger = false;
+		((SphereCollider)gameObject.GetComponent(typeof(SphereCollider))).isTrigger = false;
 	}
 	
 	public virtual void FixedUpdate(){
@@ -87,7 +87,7 @@ public class TK_Ball : MonoBehaviour {
 		
 		TK_TankCtl otherTankCtl = (TK_TankCtl)collision.gameObject.GetComponent(typeof(TK_TankCtl));
 		// A shell never damages or bursts on the tank that fired it; it keeps flying.
-		if((bool) otherTankCtl && otherTankCtl == motherTankCtl) return;
+		if(otherTankCtl && otherTankCtl == motherTankCtl) return;
 		
 		// doneTrigger is set on the first real hit, so a second collision in the same step before
 		// Destroy takes effect deals no extra damage.
@@ -97,7 +97,7 @@ public class TK_Ball : MonoBehaviour {
 		}	
 		doneTrigger = true;
 		// Non-tank objects still make the shell burst and play the sound, but take no damage.
-		if((bool) otherTankCtl) otherTankCtl.ProcessHit(motherTankCtl, shellInfo.damage, tkHitPart, tkHitRegion);
+		if(otherTankCtl) otherTankCtl.ProcessHit(motherTankCtl, shellInfo.damage, tkHitPart, tkHitRegion);
 		tankMngObj.PlaySoundAtPosition(1, transform.position);
 		Instantiate(ExploPtcl, transform.position, transform.rotation);
 		Destroy(gameObject);

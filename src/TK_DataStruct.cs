@@ -17,7 +17,7 @@ public class UserUpgradeInfo{
 	{
 		// Missing keys read as level 0, so a new player needs no saved entry.
 		if(upgradeInfoTable.ContainsKey(key) == false) return 0;
-		return int.Parse((upgradeInfoTable[key]).ToString());
+		return int.Parse(upgradeInfoTable[key].ToString());
 	}
 	
 	public virtual void SetUpgradeValByKey( string key, int val)

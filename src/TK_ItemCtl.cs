@@ -15,7 +15,7 @@ public class TK_ItemCtl : MonoBehaviour {
 	}
 	
 	public virtual void Update(){
-		transform.Rotate((float) 0, Time.deltaTime * 50, (float) 0);
+		transform.Rotate(0, Time.deltaTime * 50, 0);
 		
 		if(target){
 			// Pull speed grows by 2 per second, so a pickup can't trail a moving tank forever.

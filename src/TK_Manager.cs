@@ -129,7 +129,7 @@ public class TK_Manager : MonoBehaviour {
 		
 		AudioSource source = (AudioSource) go.AddComponent(typeof(AudioSource));
 		source.clip = soundClip[idx];
-		source.audio.volume = currentSFXVol;
+		source.volume = currentSFXVol;
 		source.Play();
 
 		return source;
@@ -647,7 +647,7 @@ public class TK_Manager : MonoBehaviour {
 		TankInfo tankInfo = GetTankInfoByID(tankInfoID);
 		if(tankInfo == null) return null;
 		
-		GameObject temp = GameObject.Instantiate(GetGameObjectByName("TankKit Resource/Tank/" + tankInfo.prefabName) as GameObject, pos, rot) as GameObject;
+		GameObject temp = GameObject.Instantiate(GetGameObjectByName("TankKit Resource/Tank/" + tankInfo.prefabName), pos, rot) as GameObject;
 		temp.name = tankInfo.prefabName;
 		
 		TK_TankCtl tankCtl = temp.GetComponent(typeof(TK_TankCtl)) as TK_TankCtl;
@@ -666,7 +666,7 @@ public class TK_Manager : MonoBehaviour {
 	/// </summary>
 	public virtual void SpawnTankSafe (string tankID, string teamID, string tankInfoID, Vector3 pos, Quaternion rot, ICallable callbackF) {
 		
-		GameObject temp = GameObject.Instantiate(GetGameObjectByName("TankKit Resource/Tank/DummyTank") as GameObject, pos, rot) as GameObject;
+		GameObject temp = GameObject.Instantiate(GetGameObjectByName("TankKit Resource/Tank/DummyTank"), pos, rot) as GameObject;
 		TK_DummyTankCtl dummyTankCtl = temp.GetComponent(typeof(TK_DummyTankCtl)) as TK_DummyTankCtl;
 		
 		dummyTankCtl.tankID = tankID;

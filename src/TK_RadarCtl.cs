@@ -23,12 +23,12 @@ public class TK_RadarCtl : MonoBehaviour {
 	/// </summary>
 	public virtual void OnTriggerEnter (Collider other) {
 		if(motherCtl && motherCtl.destroyedFlag == false) {
-			if(filter == 1 && other.transform.gameObject.GetComponent(typeof(TK_TankCtl))) {
-				motherCtl.SendEventToMother(TK_EVENT.OnDetectTank, other.transform.gameObject, "Detect Tank");
+			if(filter == 1 && other.gameObject.GetComponent(typeof(TK_TankCtl))) {
+				motherCtl.SendEventToMother(TK_EVENT.OnDetectTank, other.gameObject, "Detect Tank");
 			}
 			
-			if(filter == 2 && other.transform.gameObject.GetComponent(typeof(TK_ItemCtl))) {
-				motherCtl.SendEventToMother(TK_EVENT.OnDetectItem, other.transform.gameObject, "Detect Item");
+			if(filter == 2 && other.gameObject.GetComponent(typeof(TK_ItemCtl))) {
+				motherCtl.SendEventToMother(TK_EVENT.OnDetectItem, other.gameObject, "Detect Item");
 			}
 		}
 	}

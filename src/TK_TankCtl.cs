@@ -178,13 +178,13 @@ public class TK_TankCtl : MonoBehaviour {
 		Vector3 particlePosition = new Vector3();
 		particlePosition = this.leftTrack.gameObject.transform.position - this.leftTrack.gameObject.transform.forward * 3 - this.leftTrack.gameObject.transform.right;
 		
-		go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_SmokeTrail") as GameObject, particlePosition, Quaternion.identity);
+		go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_SmokeTrail"), particlePosition, Quaternion.identity);
 		go.transform.parent = this.leftTrack.gameObject.transform;
 		this.leftTrackPaticle = (ParticleSystem) go.GetComponent(typeof(ParticleSystem));
 		
 		//Create the right track dust effect...
 		particlePosition = this.rightTrack.gameObject.transform.position - this.rightTrack.gameObject.transform.forward * 3 + this.rightTrack.gameObject.transform.right;
-		go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_SmokeTrail") as GameObject, particlePosition, Quaternion.identity);
+		go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_SmokeTrail"), particlePosition, Quaternion.identity);
 		go.transform.parent = this.rightTrack.gameObject.transform;
 		this.rightTrackPaticle = (ParticleSystem) go.GetComponent(typeof(ParticleSystem));
 
@@ -284,7 +284,7 @@ public class TK_TankCtl : MonoBehaviour {
 		if (!damageSmokeObj)
 		{
 			GameObject go;
-			go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_DamageSmoke") as GameObject, this.transform.position, Quaternion.identity);
+			go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_DamageSmoke"), this.transform.position, Quaternion.identity);
 			go.transform.parent = this.transform;
 			damageSmokeObj = go;
 		}
@@ -303,9 +303,9 @@ public class TK_TankCtl : MonoBehaviour {
 	
 	public virtual void OnCollisionEnter(Collision collision) //Function to check the collision when other objects hit the tank.
 	{
-		if ("Terrain" == (collision.gameObject.transform.gameObject).name) return; //If you hit the ground, pass.
-		if ((BypassGuide)collision.gameObject.GetComponent(typeof(BypassGuide)) != null) return; //If you hit the waypoint, pass.
-		this.SendEventToMother(TK_EVENT.OnCollision, collision.gameObject, (this.gameObject.name + " Hit by OnCollisionEnter with " + (collision.gameObject.transform.gameObject).name));
+		if ("Terrain" == collision.gameObject.name) return; //If you hit the ground, pass.
+		if (collision.gameObject.GetComponent(typeof(BypassGuide)) != null) return; //If you hit the waypoint, pass.
+		this.SendEventToMother(TK_EVENT.OnCollision, collision.gameObject, (this.gameObject.name + " Hit by OnCollisionEnter with " + collision.gameObject.name));
 		
 		// Entering a collision stops the move only when no move order is active. The current speed
 		// is kept with the sign of the gear, so the tank keeps coasting.
@@ -327,8 +327,8 @@ public class TK_TankCtl : MonoBehaviour {
 	/// </summary>
 	public virtual void OnCollisionStay(Collision collision) //Function called continuously while colliding.
 	{
-		if ("Terrain" == (collision.gameObject.transform.gameObject).name) return; //If you hit the ground, pass.
-		if ((BypassGuide)collision.gameObject.GetComponent(typeof(BypassGuide)) != null) return; //If you hit the waypoint, pass.
+		if ("Terrain" == collision.gameObject.name) return; //If you hit the ground, pass.
+		if (collision.gameObject.GetComponent(typeof(BypassGuide)) != null) return; //If you hit the waypoint, pass.
 		this.moveTarget = Vector3.zero;
 		this.gearStatus = 0;
 		this.collisionInfo = collision;
@@ -375,7 +375,7 @@ public class TK_TankCtl : MonoBehaviour {
 				lastBypassGuideCtl = guideCtl;
 				this.SetMovingPath(guideCtl.GetBypassPath(from, to));
 				this.CheckShortCut();
-				if (pathIdx < ((System.Array)pathArray).Length ) this.moveTarget = pathArray[pathIdx ++ ];
+				if (pathIdx < pathArray.Length ) this.moveTarget = pathArray[pathIdx ++ ];
 				else this.moveTarget = finalMoveTarget;
 			}
 		}
@@ -439,9 +439,9 @@ public class TK_TankCtl : MonoBehaviour {
 		this.CheckAim();
 		
 		//Auto Fire if you are in AimTarget...
-		if ((readyToFireFlag == true) && ((Object)aimTarget != null) && (autoFireFlag == true))
+		if ((readyToFireFlag == true) && (aimTarget != null) && (autoFireFlag == true))
 		{
-			TK_TankCtl enemyTankCtl = (TK_TankCtl)this.aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl));
+			TK_TankCtl enemyTankCtl = (TK_TankCtl)this.aimTarget.gameObject.GetComponent(typeof(TK_TankCtl));
 			if (enemyTankCtl.destroyedFlag == false)
 			{
 				if (CheckInAim() == true)
@@ -773,9 +773,9 @@ public class TK_TankCtl : MonoBehaviour {
 			{
 				lastAimPos = aimTargetPos;
 				lastMyPos = this.transform.position;
-				if ((readyToFireFlag == true) && ((Object)aimTarget != null) && (autoFireFlag == true))
+				if ((readyToFireFlag == true) && (aimTarget != null) && (autoFireFlag == true))
 				{
-					TK_TankCtl enemyTankCtl = (TK_TankCtl)this.aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl));
+					TK_TankCtl enemyTankCtl = (TK_TankCtl)this.aimTarget.gameObject.GetComponent(typeof(TK_TankCtl));
 					if (enemyTankCtl.destroyedFlag == false)
 					{
 						if (CheckInAim() == true)
@@ -791,9 +791,9 @@ public class TK_TankCtl : MonoBehaviour {
 		{
 			lastAimPos = aimTargetPos;
 			lastMyPos = this.transform.position;
-			if ((readyToFireFlag == true) && ((Object)aimTarget != null) && (autoFireFlag == true))
+			if ((readyToFireFlag == true) && (aimTarget != null) && (autoFireFlag == true))
 			{
-				TK_TankCtl enemyTankCtl = (TK_TankCtl)this.aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl));
+				TK_TankCtl enemyTankCtl = (TK_TankCtl)this.aimTarget.gameObject.GetComponent(typeof(TK_TankCtl));
 				if (enemyTankCtl.destroyedFlag == false)
 				{
 					if (CheckInAim() == true)
@@ -807,7 +807,7 @@ public class TK_TankCtl : MonoBehaviour {
 	
 	public virtual bool CanIGoThere(Vector3 from, Vector3 target, float radius) //Checks whether they are sure to the destination
 	{
-		this.compass.transform.position = from;
+		this.compass.position = from;
 		compass.LookAt(target);
 		
 		Vector3 f = new Vector3();
@@ -841,7 +841,7 @@ public class TK_TankCtl : MonoBehaviour {
 		Vector3 aimTargetPos = new Vector3();
 		// The aim point is 1.6 units above the target's origin. If there is no target, the last
 		// stored aim position is used, and a zero vector there means there is nothing to aim at.
-		if ((Object)this.aimTarget != null) aimTargetPos = this.aimTarget.position + this.aimTarget.up * 1.6f;
+		if (this.aimTarget != null) aimTargetPos = this.aimTarget.position + this.aimTarget.up * 1.6f;
 		else if (lastAimPosition != Vector3.zero) aimTargetPos = lastAimPosition;
 		else return;
 		
@@ -849,9 +849,9 @@ public class TK_TankCtl : MonoBehaviour {
 		if ((lastAimPos == aimTargetPos) && (lastMyPos == this.transform.position))
 		{
 			//If there is a target is automatically fired when ground automatically and is aiming at a picture goal if you let fire the moving object is automatically fired I've shot and I'm there.
-			if ((readyToFireFlag == true) && ((Object)this.aimTarget != null) && (autoFireFlag == true))
+			if ((readyToFireFlag == true) && (this.aimTarget != null) && (autoFireFlag == true))
 			{
-				TK_TankCtl enemyTankCtl = (TK_TankCtl)this.aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl));
+				TK_TankCtl enemyTankCtl = (TK_TankCtl)this.aimTarget.gameObject.GetComponent(typeof(TK_TankCtl));
 				if (enemyTankCtl.destroyedFlag == false)
 				{
 					if (CheckInAim() == true)
@@ -861,7 +861,7 @@ public class TK_TankCtl : MonoBehaviour {
 				}
 			}
 		}
-		else if ((Object)turretObj != null)
+		else if (turretObj != null)
 		{
 			float dir = GetAngleForTurret(aimTargetPos);
 			// Turret turns are limited to turretSpeed * deltaTime per step. A smaller remainder is
@@ -905,7 +905,7 @@ public class TK_TankCtl : MonoBehaviour {
 	
 	public virtual void TurnTurret(int dir) //Turret around Operations
 	{
-		if ((Object)this.turretObj != null)
+		if (this.turretObj != null)
 		{
 			if (dir > 0) this.turretObj.transform.Rotate(new Vector3(0, this.turretSpeed * Time.deltaTime, 0));
 			else if (dir < 0) this.turretObj.transform.Rotate(new Vector3(0, -this.turretSpeed * Time.deltaTime, 0));
@@ -941,14 +941,14 @@ public class TK_TankCtl : MonoBehaviour {
 			this.leftTrack.GearStatus = 1;
 			if (this.currentVelocity == 0)
 			{
-				if ((Object)this.leftTrack != null) leftTrack.MoveTrackByDir(1);
+				if (this.leftTrack != null) leftTrack.MoveTrackByDir(1);
 				this.audioCtl.volume = 0.3f;
 			}
 			this.rightTrack.speed = this.rotationSpeed / 6;
 			this.rightTrack.GearStatus = 2;
 			if (this.currentVelocity == 0)
 			{
-				if ((Object)this.rightTrack != null) rightTrack.MoveTrackByDir(-1);
+				if (this.rightTrack != null) rightTrack.MoveTrackByDir(-1);
 				this.audioCtl.volume = 0.3f;
 			}
 		}
@@ -959,14 +959,14 @@ public class TK_TankCtl : MonoBehaviour {
 			this.leftTrack.GearStatus = 2;
 			if (this.currentVelocity == 0)
 			{
-				if ((Object)this.leftTrack != null) leftTrack.MoveTrackByDir(-1);
+				if (this.leftTrack != null) leftTrack.MoveTrackByDir(-1);
 				this.audioCtl.volume = 0.3f;
 			}
 			this.rightTrack.speed = this.rotationSpeed / 6;
 			this.rightTrack.GearStatus = 1;
 			if (this.currentVelocity == 0)
 			{
-				if ((Object)this.rightTrack != null) this.rightTrack.MoveTrackByDir(1);
+				if (this.rightTrack != null) this.rightTrack.MoveTrackByDir(1);
 				this.audioCtl.volume = 0.3f;
 			}
 		}
@@ -1009,7 +1009,7 @@ public class TK_TankCtl : MonoBehaviour {
 				GameObject go;
 				// The wreck prefab is found by the tank's base name plus "_damaged", so each tank
 				// name needs a matching prefab under DamagedTank.
-				go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/DamagedTank/" + this.gameObject.name + "_damaged") as GameObject, this.transform.position, this.transform.rotation);
+				go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/DamagedTank/" + this.gameObject.name + "_damaged"), this.transform.position, this.transform.rotation);
 				go.transform.parent = this.transform;
 				
 				this.destroyedFlag = true;
@@ -1048,13 +1048,13 @@ public class TK_TankCtl : MonoBehaviour {
 				currentShellCount = 0;
 			}
 			tankMngObj.PlaySoundAtPosition(0, spawnPoint.position);
-			Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/FireEffect") as GameObject, spawnPoint.position, spawnPoint.rotation);
+			Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/FireEffect"), spawnPoint.position, spawnPoint.rotation);
 			
 			//Create a shell...
 			TK_Ball bulletCtl = null;
 			GameObject bulletObj = null;
 			
-			bulletObj = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Ball") as GameObject, spawnPoint.position, spawnPoint.rotation);
+			bulletObj = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Ball"), spawnPoint.position, spawnPoint.rotation);
 			bulletCtl = (TK_Ball)bulletObj.GetComponent(typeof(TK_Ball));
 			bulletCtl.shellType = this.shellType;
 			bulletCtl.shellInfo = this.shellInfo;
@@ -1118,7 +1118,7 @@ public class TK_TankCtl : MonoBehaviour {
 					// it back, each from reboundPosition rather than the current position. Step 4
 					// is 2.6 * 4 * 0.005 = 0.052 units.
 					reboundTargetPos = reboundPosition +
-						gunObj.transform.forward.normalized * (int)((reboundPaceIdx % 2 == 1) ? 1 : -1) * reboundZValue * 0.005f;
+						gunObj.transform.forward.normalized * ((reboundPaceIdx % 2 == 1) ? 1 : -1) * reboundZValue * 0.005f;
 					this.gameObject.transform.position = reboundTargetPos;
 					reboundPaceIdx--;
 				}

@@ -11,7 +11,6 @@ public class IP_i18nUtil {
 	public Hashtable hashtable;
 	public string textBuffer;
 	public IP_i18nUtil(string lngset){
-		textBuffer = string.Empty;
 		hashtable = new Hashtable();
 		
 		textBuffer = lngset;
@@ -117,13 +116,11 @@ public class IP_i18nUtil {
 	/// <returns>The local string.</returns>
 	/// <param name="key">Key.</param>
 	public virtual string GetLocalString(string key){
-		string str = null;
 		// Looks up under the current level name, so the file's scene name must match the Unity
 		// scene name.
 		if(hashtable.ContainsKey(Application.loadedLevelName + "_" + key) ) {
 			// Form feed in stored text stands for a line break.
-			str = hashtable[Application.loadedLevelName + "_" + key].ToString ().Replace("\u000C",	"\n");
-			return str;
+			return hashtable[Application.loadedLevelName + "_" + key].ToString ().Replace("\u000C",	"\n");
 		} else {
 			Debug.Log ("IP_i18nUtil GetString, No such key "+ Application.loadedLevelName + "_" + key);
 			return string.Empty;
@@ -136,10 +133,8 @@ public class IP_i18nUtil {
 	/// <returns>The global string.</returns>
 	/// <param name="key">Key.</param>
 	public virtual string GetGlobalString(string key){
-		string str = null;
 		if(hashtable.ContainsKey("_" + key) ) {
-			str = hashtable["_" + key].ToString().Replace("\u000C",	"\n");
-			return str;
+			return hashtable["_" + key].ToString().Replace("\u000C",	"\n");
 		} else {
 			Debug.Log ("IP_i18nUtil GetString, No such key "+ "_" + key);
 			return string.Empty;

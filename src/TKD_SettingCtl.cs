@@ -26,8 +26,6 @@ public class TKD_SettingCtl : MonoBehaviour
 	public virtual void CallBackFunc(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param)
 	{
 		string[] paramArr = param.Split(';');
-		TK_ItemCtl tkItemCtl = null;
-		TK_TankCtl enemyTKCtl = null;
 	}
 	
 	public virtual void Start()
@@ -158,9 +156,8 @@ public class TKD_SettingCtl : MonoBehaviour
 		}
 		TankInfo tankInfo = tankMngObj.GetTankInfoByID(myTankID);
 		GUI.Label(new Rect(120, 100, 240, 50), tankMngObj.ip_I18NObj.GetGlobalString(tankInfo.name));
-		string labelText = null;
 		// The argument order must match the placeholders in the ST2001 format string.
-		labelText = String.Format(tankMngObj.ip_I18NObj.GetGlobalString("ST2001"), tankInfo.maxArmor, upgradeInfo.GetUpgradeValByKey("ARMOR"), tankInfo.maxSpeed, upgradeInfo.GetUpgradeValByKey("ENGINE"), tankInfo.reloadTime, upgradeInfo.GetUpgradeValByKey("RELOAD"), upgradeInfo.GetUpgradeValByKey("SHELL"), tankInfo.shellCapacity, tankInfo.resupplyTime, tankInfo.maxFuel, upgradeInfo.GetUpgradeValByKey("FUEL"), tankInfo.gold);
+		string labelText = String.Format(tankMngObj.ip_I18NObj.GetGlobalString("ST2001"), tankInfo.maxArmor, upgradeInfo.GetUpgradeValByKey("ARMOR"), tankInfo.maxSpeed, upgradeInfo.GetUpgradeValByKey("ENGINE"), tankInfo.reloadTime, upgradeInfo.GetUpgradeValByKey("RELOAD"), upgradeInfo.GetUpgradeValByKey("SHELL"), tankInfo.shellCapacity, tankInfo.resupplyTime, tankInfo.maxFuel, upgradeInfo.GetUpgradeValByKey("FUEL"), tankInfo.gold);
 		GUI.Label(new Rect(120, 120, 840, 50), labelText);
 		GUI.Label(new Rect(120, 140, 240, 50), String.Format(tankMngObj.ip_I18NObj.GetLocalString("ST2000"), upgradeInfo.GetUpgradeValByKey("GOLD")));
 		UpgradeInfo upgradeItem = null;
@@ -170,8 +167,7 @@ public class TKD_SettingCtl : MonoBehaviour
 		int margin = 10;
 		int offset_x = 0;
 		int currentLevelVal = 0;
-		System.String upgradeKey = null;
-		upgradeKey = "SHELL";
+		string upgradeKey = "SHELL";
 		upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeKey);
 		currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeKey);
 		if (GUI.Button(new Rect(margin, start_x, width, button_height), GetUpgradeButtonText(upgradeKey)))
@@ -308,12 +304,10 @@ public class TKD_SettingCtl : MonoBehaviour
 	/// description with the level as current/max. For example, at level 2 of 5 the second line ends
 	/// "(2/5)".
 	/// </summary>
-	public virtual System.String GetUpgradeButtonText(System.String upgradeName)
+	public virtual string GetUpgradeButtonText(string upgradeName)
 	{
-		UpgradeInfo upgradeItem = null;
-		int currentLevelVal = 0;
-		upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeName);
-		currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeName);
+		UpgradeInfo upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeName);
+		int currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeName);
 		// The max check must come before cost is indexed, because cost[max] may not exist.
 		return tankMngObj.ip_I18NObj.GetLocalString(upgradeItem.title) + " (Cost : " + (currentLevelVal >= upgradeItem.max ? "max" : upgradeItem.cost[currentLevelVal].ToString()) + ")\n" + tankMngObj.ip_I18NObj.GetLocalString(upgradeItem.description) + " (" + currentLevelVal + "/" + upgradeItem.max + ")";
 	}

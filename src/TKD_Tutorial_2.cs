@@ -19,50 +19,47 @@ public class TKD_Tutorial_2 : MonoBehaviour
 	public virtual void CallBackFunc(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param)
 	{
 		string[] paramArr = param.Split(';');
-		TK_ItemCtl tkItemCtl = null;
-		TK_TankCtl enemyTKCtl = null;
-		TK_EVENT eventId = eid;
-		if (eventId == TK_EVENT.OnHello)
+		if (eid == TK_EVENT.OnHello)
 		{
 			Debug.Log("Tank OnHello : " + tkCtl.gameObject.name);
 		}
-		else if (eventId == TK_EVENT.OnCollision)
+		else if (eid == TK_EVENT.OnCollision)
 		{
 			Debug.Log("Tank OnCollision : " + tkCtl.gameObject.name + " with gameObject " + go.name);
 		}
-		else if (eventId == TK_EVENT.OnReadyToFire)
+		else if (eid == TK_EVENT.OnReadyToFire)
 		{
 			Debug.Log("Tank OnReadyToFire : " + tkCtl.gameObject.name);
 		}
-		else if (eventId == TK_EVENT.OnOutOfGas)
+		else if (eid == TK_EVENT.OnOutOfGas)
 		{
 			Debug.Log("Tank OnOutOfGas : " + tkCtl.gameObject.name);
 		}
-		else if (eventId == TK_EVENT.OnMoveDone)
+		else if (eid == TK_EVENT.OnMoveDone)
 		{
 			Debug.Log("Tank OnMoveDone : " + tkCtl.gameObject.name);
 		}
-		else if (eventId == TK_EVENT.OnHit)
+		else if (eid == TK_EVENT.OnHit)
 		{
 			Debug.Log("Tank OnHit : " + tkCtl.gameObject.name + " hit by " + go.name);
 		}
-		else if (eventId == TK_EVENT.OnOutOfAmmo)
+		else if (eid == TK_EVENT.OnOutOfAmmo)
 		{
 			Debug.Log("Tank OnOutOfAmmo : " + tkCtl.gameObject.name);
 		}
-		else if (eventId == TK_EVENT.OnGetItem)
+		else if (eid == TK_EVENT.OnGetItem)
 		{
 			Debug.Log("Tank OnGetItem : " + tkCtl.gameObject.name + " with item " + go.name);
 		}
-		else if (eventId == TK_EVENT.OnDetectTank)
+		else if (eid == TK_EVENT.OnDetectTank)
 		{
 			Debug.Log("Tank OnDetectTank : " + tkCtl.gameObject.name + " with tank " + go.name);
 		}
-		else if (eventId == TK_EVENT.OnDetectItem)
+		else if (eid == TK_EVENT.OnDetectItem)
 		{
 			Debug.Log("Tank OnDetectItem : " + tkCtl.gameObject.name + " with item " + go.name);
 		}
-		else if (eventId == TK_EVENT.OnBye)
+		else if (eid == TK_EVENT.OnBye)
 		{
 			Debug.Log("Tank OnBye : " + tkCtl.gameObject.name);
 		}
@@ -122,19 +119,17 @@ public class TKD_Tutorial_2 : MonoBehaviour
 		{
 			myTankCtl.MoveGun(1);
 		}
-		RaycastHit hit = default(RaycastHit);
-		Ray ray = default(Ray);
+		RaycastHit hit;
 		// GetMouseButtonDown is true only on the frame the button goes down, so each right-click
 		// spawns at most one enemy.
 		if (Input.GetMouseButtonDown(1))
 		{
-			ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			// Nothing is spawned if the click ray hits no collider.
 			if (Physics.Raycast(ray, out hit))
 			{
-				TK_TankCtl enemyCtl = null;
 				// Range(int, int) excludes the upper bound, so the ID is one of TANK0 to TANK11.
-				enemyCtl = tankMngObj.SpawnTank("EnemyTank", "Enemy", "TANK" + UnityEngine.Random.Range(0, 12), hit.point, Quaternion.identity);
+				TK_TankCtl enemyCtl = tankMngObj.SpawnTank("EnemyTank", "Enemy", "TANK" + UnityEngine.Random.Range(0, 12), hit.point, Quaternion.identity);
 				enemyCtl.CallBackFunction = CallBackFunc;
 				// Enemies fire automatically, unlike the player's tank.
 				enemyCtl.autoFireFlag = true;

@@ -39,10 +39,8 @@ public class TK_Ball : MonoBehaviour {
 	}
 	
 	public virtual void OnCollisionEnter(Collision collision){
-		bool done = true;
-		
-		TK_HIT_PART tkHitPart = new TK_HIT_PART();
-		TK_HIT_REGION tkHitRegion = new TK_HIT_REGION();
+		TK_HIT_PART tkHitPart = TK_HIT_PART.Unknown;
+		TK_HIT_REGION tkHitRegion = TK_HIT_REGION.Front;
 		
 		
 		// When several contacts carry a MeshFilter, the last one processed sets part and region.
@@ -53,9 +51,6 @@ public class TK_Ball : MonoBehaviour {
 				Vector3 hitPos = cp.otherCollider.transform.InverseTransformPoint(cp.point);
 				Vector3 center = cp.otherCollider.transform.InverseTransformPoint( cp.otherCollider.bounds.center);
 				Vector3 extents = mesh.bounds.extents;
-				
-				tkHitPart = new TK_HIT_PART();
-				tkHitRegion = new TK_HIT_REGION();
 				
 				// Hit offset from the collider centre as a percent of the mesh half-size; e.g. x 1
 				// from centre with extent 2 gives 50.
@@ -91,7 +86,7 @@ public class TK_Ball : MonoBehaviour {
 		
 		// doneTrigger is set on the first real hit, so a second collision in the same step before
 		// Destroy takes effect deals no extra damage.
-		if(doneTrigger == done){
+		if(doneTrigger){
 			Debug.Log( "Got cha! on Enter" );
 			return;
 		}	

@@ -42,14 +42,12 @@ public class UserUpgradeInfo{
 	{
 		upgradeInfoTable = new Hashtable();
 		
-		string[] aryOfStr = null;
 		// An absent key yields an empty string, which splits into one empty piece and is skipped
 		// below, leaving an empty table.
-		aryOfStr = PlayerPrefs.GetString("TankKitUserUpgradeInfo_"+id).Split(';');
+		string[] aryOfStr = PlayerPrefs.GetString("TankKitUserUpgradeInfo_"+id).Split(';');
 		for(int i=0; i< aryOfStr.Length;i++){
 			
-			string[] tmpArray = null;
-			tmpArray =  aryOfStr[i].Split('=');
+			string[] tmpArray = aryOfStr[i].Split('=');
 			// Pieces without exactly one "=" are dropped; a non-numeric value makes int.Parse
 			// throw.
 			if(tmpArray.Length == 2) upgradeInfoTable[tmpArray[0]] = int.Parse(tmpArray[1]);

@@ -24,8 +24,7 @@ public class TK_DummyTankCtl : MonoBehaviour {
 	/// with Terrain.
 	/// </summary>
 	public virtual void Update(){
-		bool done = true;
-		if(this.rigidbody.IsSleeping() == done){
+		if(this.rigidbody.IsSleeping()){
 			for( int i=0; i< collArray.length ; i++){
 				UnityEngine.Collision coll = collArray[i] as UnityEngine.Collision;
 				if(coll.gameObject.name != "Terrain"){

@@ -16,7 +16,7 @@ public enum TK_EVENT {
 }
 
 /// <summary>
-/// The part of a tank that a shell hits; Unknown is what new TK_HIT_PART() gives.
+/// The part of a tank that a shell hits; Unknown when the hit collider is none of the named parts.
 /// </summary>
 public enum TK_HIT_PART {
 	Unknown,

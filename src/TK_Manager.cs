@@ -137,9 +137,7 @@ public class TK_Manager : MonoBehaviour {
 	
 	
 	public virtual void ClearObjectsByTag (string tag) {
-		GameObject[] tempGO = null;
-		tempGO = GameObject.FindGameObjectsWithTag(tag);
-		foreach(GameObject go in tempGO) {
+		foreach(GameObject go in GameObject.FindGameObjectsWithTag(tag)) {
 			Destroy(go);
 		}
 	}
@@ -175,15 +173,6 @@ public class TK_Manager : MonoBehaviour {
 		
 		string[] linesOfTextConfig = param.Split('\n');
 		
-		int lineRange = 0;
-		
-		if(lineRange < linesOfTextConfig.Length) {
-			lineRange = lineRange + 1;
-			thisLine = linesOfTextConfig[lineRange-1];
-		} else {
-			thisLine = null;
-		}
-		
 		
 		TankInfo tankInfo = null;
 		UpgradeInfo upgradeInfo = null;
@@ -194,7 +183,8 @@ public class TK_Manager : MonoBehaviour {
 		shellInfoTable = new Hashtable();
 		
 		
-		while(thisLine != null) {
+		foreach(string textLine in linesOfTextConfig) {
+			thisLine = textLine;
 	
 			// Line Process...
 			numLine++;
@@ -531,14 +521,6 @@ public class TK_Manager : MonoBehaviour {
 				Debug.Log("Line " + numLine + " have no meaning! : " + thisLine);
 						
 			}
-			
-			
-			if(lineRange < linesOfTextConfig.Length) {
-				lineRange = lineRange + 1;
-				thisLine = linesOfTextConfig[lineRange-1];
-			} else {
-				thisLine = null;
-			}
 	
 		}
 		
@@ -549,11 +531,8 @@ public class TK_Manager : MonoBehaviour {
 	
 	
 	public virtual TankInfo GetTankInfoByID (string id) {
-		TankInfo tankInfo = null;
-		
 		if(tankInfoTable.ContainsKey(id)) {
-			tankInfo = tankInfoTable[id] as TankInfo;
-			return tankInfo;
+			return tankInfoTable[id] as TankInfo;
 		} else {
 			Debug.Log("In GetTankInfoByID, No such Tank Info : " + id);
 			return null;
@@ -562,11 +541,8 @@ public class TK_Manager : MonoBehaviour {
 	
 	
 	public virtual UpgradeInfo GetUpgradeInfoByID (string id) {
-		UpgradeInfo upgradeInfo = null;
-
 		if(upgradeInfoTable.ContainsKey(id)) {
-			upgradeInfo = upgradeInfoTable[id] as UpgradeInfo;
-			return upgradeInfo;
+			return upgradeInfoTable[id] as UpgradeInfo;
 		} else {
 			Debug.Log("In GetUpgradeInfoByID, No such Upgrade Info : " + id);
 			return null;
@@ -575,11 +551,8 @@ public class TK_Manager : MonoBehaviour {
 	
 	
 	public virtual ShellInfo GetShellInfoByID (string id) {
-		ShellInfo shellInfo = null;
-
 		if(shellInfoTable.ContainsKey(id)) {
-			shellInfo = shellInfoTable[id] as ShellInfo;
-			return shellInfo;
+			return shellInfoTable[id] as ShellInfo;
 		} else {
 			Debug.Log("In GetShellInfoByID, No such Shell Info : " + id);
 			return null;

@@ -20,9 +20,7 @@ public class TK_MoveTrack : MonoBehaviour {
 		// Wheel radius and spacing come from the track mesh bounds, so they follow the mesh size.
 		Mesh m = (GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
 		
-		GameObject temp = null;
-		
-		temp = new GameObject(gameObject.name + "_FrontWheel");
+		GameObject temp = new GameObject(gameObject.name + "_FrontWheel");
 		temp.transform.position = renderer.bounds.center;
 		temp.transform.parent = transform;
 		temp.transform.localEulerAngles = Vector3.zero;
@@ -53,7 +51,7 @@ public class TK_MoveTrack : MonoBehaviour {
 		rearWheel.center = -Vector3.forward * m.bounds.extents.z * 0.7f
 						 - Vector3.up * m.bounds.extents.y * 0.1f;
 		
-		BoxCollider bc = gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
+		gameObject.AddComponent(typeof(BoxCollider));
 	}
 	
 	

@@ -175,8 +175,7 @@ public class TK_TankCtl : MonoBehaviour {
 		this.gameObject.name = baseName;
 		
 		//Create the left track dust effect...
-		Vector3 particlePosition = new Vector3();
-		particlePosition = this.leftTrack.gameObject.transform.position - this.leftTrack.gameObject.transform.forward * 3 - this.leftTrack.gameObject.transform.right;
+		Vector3 particlePosition = this.leftTrack.gameObject.transform.position - this.leftTrack.gameObject.transform.forward * 3 - this.leftTrack.gameObject.transform.right;
 		
 		go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_SmokeTrail"), particlePosition, Quaternion.identity);
 		go.transform.parent = this.leftTrack.gameObject.transform;
@@ -211,8 +210,7 @@ public class TK_TankCtl : MonoBehaviour {
 		mesh = ((MeshFilter)bodyObj.GetComponent(typeof(MeshFilter))).mesh;
 		bodyColliderHandle.center = mesh.bounds.center + bodyCenter;
 		bodyColliderHandle.size = mesh.bounds.size;
-		Vector3 tempVector3;
-		tempVector3 = bodyColliderHandle.size;
+		Vector3 tempVector3 = bodyColliderHandle.size;
 		tempVector3.x = bodyColliderHandle.size.x * this.bodyWidth;
 		bodyColliderHandle.size = tempVector3;
 		tempVector3 = bodyColliderHandle.size;
@@ -220,8 +218,7 @@ public class TK_TankCtl : MonoBehaviour {
 		bodyColliderHandle.size = tempVector3;
 		
 		// The generated colliders in Body are set in this game objects.
-		BoxCollider bodyColliderCtl;
-		bodyColliderCtl = ((BoxCollider)this.gameObject.AddComponent(typeof(BoxCollider)));
+		BoxCollider bodyColliderCtl = ((BoxCollider)this.gameObject.AddComponent(typeof(BoxCollider)));
 		bodyColliderCtl.center = mesh.bounds.center + this.bodyCenter;
 		
 		// The generated colliders in Turret are set and stored in this game objects.
@@ -283,8 +280,7 @@ public class TK_TankCtl : MonoBehaviour {
 	{
 		if (!damageSmokeObj)
 		{
-			GameObject go;
-			go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_DamageSmoke"), this.transform.position, Quaternion.identity);
+			GameObject go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_DamageSmoke"), this.transform.position, Quaternion.identity);
 			go.transform.parent = this.transform;
 			damageSmokeObj = go;
 		}
@@ -292,13 +288,11 @@ public class TK_TankCtl : MonoBehaviour {
 	
 	public virtual bool CheckInAim()
 	{
-		bool returnValue = false;
 		Vector3 fwd = this.spawnPoint.TransformDirection(Vector3.forward);
 		RaycastHit hit;
 		// Fires only if the first thing the barrel ray hits within 100 units is the locked target
 		// itself, not something standing in front of it.
-		if (Physics.Raycast(this.spawnPoint.position, fwd, out hit, 100.0f)) if (hit.transform == this.aimTarget) returnValue = true;
-		return returnValue;
+		return Physics.Raycast(this.spawnPoint.position, fwd, out hit, 100.0f) && hit.transform == this.aimTarget;
 	}
 	
 	public virtual void OnCollisionEnter(Collision collision) //Function to check the collision when other objects hit the tank.
@@ -394,17 +388,11 @@ public class TK_TankCtl : MonoBehaviour {
 	
 	public virtual float GetSignedAngleFromTransform(Transform tr, Vector3 pos)
 	{
-		float returnValue;
 		// Returns 0 for the tank's own position, so Vector3.Angle never gets a zero vector. Height
 		// is ignored, and a positive result means the point is to the right.
-		if (pos == tr.position) returnValue = 0;
-		else
-		{
-			Vector3 posFlatten = new Vector3(pos.x, tr.position.y, pos.z);
-			returnValue = Vector3.Angle(posFlatten - tr.position, tr.forward) * AngleDir(tr.forward, posFlatten - tr.position, tr.up);
-		}
-
-		return returnValue;
+		if (pos == tr.position) return 0;
+		Vector3 posFlatten = new Vector3(pos.x, tr.position.y, pos.z);
+		return Vector3.Angle(posFlatten - tr.position, tr.forward) * AngleDir(tr.forward, posFlatten - tr.position, tr.up);
 	}
 	
 	public virtual void FixedUpdate() //The physics engine configuration for the tank, when using rigidbody resources it should be in FixedUpdate instead of Update.
@@ -810,24 +798,18 @@ public class TK_TankCtl : MonoBehaviour {
 		this.compass.position = from;
 		compass.LookAt(target);
 		
-		Vector3 f = new Vector3();
-		Vector3 t = new Vector3();
-		RaycastHit hit = new RaycastHit();
-		WG_Waypoint wgCtl = null;
-
-		f = new Vector3(from.x, from.y + 1.2f, from.z);
-		t = new Vector3(target.x, target.y + 1.2f, target.z);
-		int i;
-		Vector3 shift = new Vector3();
+		Vector3 f = new Vector3(from.x, from.y + 1.2f, from.z);
+		Vector3 t = new Vector3(target.x, target.y + 1.2f, target.z);
+		RaycastHit hit;
 		// Three parallel rays are cast, at -radius, 0 and +radius sideways, 1.2 units above the
 		// ground, so the body width is tested and not just its centre. Only waypoint objects in
 		// the way are ignored.
-		for (i = 0; i < 3; i++) /*For minimize impact on colliding... Widely measurement is good.*/
+		for (int i = 0; i < 3; i++) /*For minimize impact on colliding... Widely measurement is good.*/
 		{
-			shift = this.compass.TransformDirection(Vector3.left) * radius * (i - 1);
+			Vector3 shift = this.compass.TransformDirection(Vector3.left) * radius * (i - 1);
 			if (Physics.Raycast(f + shift, t - f, out hit, Vector3.Distance(f, t)))
 			{
-				wgCtl = ((WG_Waypoint)hit.transform.gameObject.GetComponent(typeof(WG_Waypoint)));
+				WG_Waypoint wgCtl = ((WG_Waypoint)hit.transform.gameObject.GetComponent(typeof(WG_Waypoint)));
 				if (!wgCtl)
 				return false;
 			}
@@ -1006,10 +988,9 @@ public class TK_TankCtl : MonoBehaviour {
 				// Rollback
 				this.gameObject.name = dyingTankBaseName;
 
-				GameObject go;
 				// The wreck prefab is found by the tank's base name plus "_damaged", so each tank
 				// name needs a matching prefab under DamagedTank.
-				go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/DamagedTank/" + this.gameObject.name + "_damaged"), this.transform.position, this.transform.rotation);
+				GameObject go = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/DamagedTank/" + this.gameObject.name + "_damaged"), this.transform.position, this.transform.rotation);
 				go.transform.parent = this.transform;
 				
 				this.destroyedFlag = true;
@@ -1051,11 +1032,8 @@ public class TK_TankCtl : MonoBehaviour {
 			Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/FireEffect"), spawnPoint.position, spawnPoint.rotation);
 			
 			//Create a shell...
-			TK_Ball bulletCtl = null;
-			GameObject bulletObj = null;
-			
-			bulletObj = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Ball"), spawnPoint.position, spawnPoint.rotation);
-			bulletCtl = (TK_Ball)bulletObj.GetComponent(typeof(TK_Ball));
+			GameObject bulletObj = (GameObject) Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Ball"), spawnPoint.position, spawnPoint.rotation);
+			TK_Ball bulletCtl = (TK_Ball)bulletObj.GetComponent(typeof(TK_Ball));
 			bulletCtl.shellType = this.shellType;
 			bulletCtl.shellInfo = this.shellInfo;
 			bulletCtl.motherTankCtl = this;
@@ -1081,7 +1059,6 @@ public class TK_TankCtl : MonoBehaviour {
 		if (this.gameObject == null) return;
 		if (this.gunObj == null) return;
 		
-		Vector3 reboundTargetPos = new Vector3();
 		float reboundZValue = 0.0f;
 		
 		// Only steps 5 to 1 have an offset; at 0 or any other value the method returns without
@@ -1117,7 +1094,7 @@ public class TK_TankCtl : MonoBehaviour {
 					// Odd steps push the body one way along the gun direction and even steps pull
 					// it back, each from reboundPosition rather than the current position. Step 4
 					// is 2.6 * 4 * 0.005 = 0.052 units.
-					reboundTargetPos = reboundPosition +
+					Vector3 reboundTargetPos = reboundPosition +
 						gunObj.transform.forward.normalized * ((reboundPaceIdx % 2 == 1) ? 1 : -1) * reboundZValue * 0.005f;
 					this.gameObject.transform.position = reboundTargetPos;
 					reboundPaceIdx--;

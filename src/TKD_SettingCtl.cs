@@ -163,14 +163,14 @@ public class TKD_SettingCtl : MonoBehaviour
 		UpgradeInfo upgradeItem = null;
 		int width = 400;
 		int button_height = 40;
-		int start_x = 170;
+		int start_y = 170;
 		int margin = 10;
-		int offset_x = 0;
+		int offset_y = 0;
 		int currentLevelVal = 0;
 		string upgradeKey = "SHELL";
 		upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeKey);
 		currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeKey);
-		if (GUI.Button(new Rect(margin, start_x, width, button_height), GetUpgradeButtonText(upgradeKey)))
+		if (GUI.Button(new Rect(margin, start_y, width, button_height), GetUpgradeButtonText(upgradeKey)))
 		{
 			// A purchase needs a level below max and gold strictly greater than the cost, so gold
 			// exactly equal to the cost is refused. The level is the index into cost, so cost
@@ -185,10 +185,10 @@ public class TKD_SettingCtl : MonoBehaviour
 		upgradeKey = "RELOAD";
 		// Each row is 1.1 times the button height lower: 40 + 4 = 44 pixels, so the rows sit at y
 		// = 170, 214, 258 and so on.
-		offset_x = (int)(offset_x + (button_height + button_height * 0.1f));
+		offset_y = (int)(offset_y + (button_height + button_height * 0.1f));
 		upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeKey);
 		currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeKey);
-		if (GUI.Button(new Rect(margin, start_x + offset_x, width, button_height), GetUpgradeButtonText(upgradeKey)))
+		if (GUI.Button(new Rect(margin, start_y + offset_y, width, button_height), GetUpgradeButtonText(upgradeKey)))
 		{
 			if (upgradeItem.max > currentLevelVal && upgradeInfo.GetUpgradeValByKey("GOLD") > upgradeItem.cost[currentLevelVal])
 			{
@@ -198,10 +198,10 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 		}
 		upgradeKey = "HAWKEYE";
-		offset_x = (int)(offset_x + (button_height + button_height * 0.1f));
+		offset_y = (int)(offset_y + (button_height + button_height * 0.1f));
 		upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeKey);
 		currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeKey);
-		if (GUI.Button(new Rect(margin, start_x + offset_x, width, button_height), GetUpgradeButtonText(upgradeKey)))
+		if (GUI.Button(new Rect(margin, start_y + offset_y, width, button_height), GetUpgradeButtonText(upgradeKey)))
 		{
 			if (upgradeItem.max > currentLevelVal && upgradeInfo.GetUpgradeValByKey("GOLD") > upgradeItem.cost[currentLevelVal])
 			{
@@ -211,10 +211,10 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 		}
 		upgradeKey = "ENGINE";
-		offset_x = (int)(offset_x + (button_height + button_height * 0.1f));
+		offset_y = (int)(offset_y + (button_height + button_height * 0.1f));
 		upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeKey);
 		currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeKey);
-		if (GUI.Button(new Rect(margin, start_x + offset_x, width, button_height), GetUpgradeButtonText(upgradeKey)))
+		if (GUI.Button(new Rect(margin, start_y + offset_y, width, button_height), GetUpgradeButtonText(upgradeKey)))
 		{
 			if (upgradeItem.max > currentLevelVal && upgradeInfo.GetUpgradeValByKey("GOLD") > upgradeItem.cost[currentLevelVal])
 			{
@@ -224,10 +224,10 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 		}
 		upgradeKey = "ARMOR";
-		offset_x = (int)(offset_x + (button_height + button_height * 0.1f));
+		offset_y = (int)(offset_y + (button_height + button_height * 0.1f));
 		upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeKey);
 		currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeKey);
-		if (GUI.Button(new Rect(margin, start_x + offset_x, width, button_height), GetUpgradeButtonText(upgradeKey)))
+		if (GUI.Button(new Rect(margin, start_y + offset_y, width, button_height), GetUpgradeButtonText(upgradeKey)))
 		{
 			if (upgradeItem.max > currentLevelVal && upgradeInfo.GetUpgradeValByKey("GOLD") > upgradeItem.cost[currentLevelVal])
 			{
@@ -237,10 +237,10 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 		}
 		upgradeKey = "FUEL";
-		offset_x = (int)(offset_x + (button_height + button_height * 0.1f));
+		offset_y = (int)(offset_y + (button_height + button_height * 0.1f));
 		upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeKey);
 		currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeKey);
-		if (GUI.Button(new Rect(margin, start_x + offset_x, width, button_height), GetUpgradeButtonText(upgradeKey)))
+		if (GUI.Button(new Rect(margin, start_y + offset_y, width, button_height), GetUpgradeButtonText(upgradeKey)))
 		{
 			if (upgradeItem.max > currentLevelVal && upgradeInfo.GetUpgradeValByKey("GOLD") > upgradeItem.cost[currentLevelVal])
 			{
@@ -250,10 +250,10 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 		}
 		upgradeKey = "MAGNET";
-		offset_x = (int)(offset_x + (button_height + button_height * 0.1f));
+		offset_y = (int)(offset_y + (button_height + button_height * 0.1f));
 		upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeKey);
 		currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeKey);
-		if (GUI.Button(new Rect(margin, start_x + offset_x, width, button_height), GetUpgradeButtonText(upgradeKey)))
+		if (GUI.Button(new Rect(margin, start_y + offset_y, width, button_height), GetUpgradeButtonText(upgradeKey)))
 		{
 			if (upgradeItem.max > currentLevelVal && upgradeInfo.GetUpgradeValByKey("GOLD") > upgradeItem.cost[currentLevelVal])
 			{
@@ -263,10 +263,10 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 		}
 		upgradeKey = "GREASE";
-		offset_x = (int)(offset_x + (button_height + button_height * 0.1f));
+		offset_y = (int)(offset_y + (button_height + button_height * 0.1f));
 		upgradeItem = tankMngObj.GetUpgradeInfoByID(upgradeKey);
 		currentLevelVal = upgradeInfo.GetUpgradeValByKey(upgradeKey);
-		if (GUI.Button(new Rect(margin, start_x + offset_x, width, button_height), GetUpgradeButtonText(upgradeKey)))
+		if (GUI.Button(new Rect(margin, start_y + offset_y, width, button_height), GetUpgradeButtonText(upgradeKey)))
 		{
 			if (upgradeItem.max > currentLevelVal && upgradeInfo.GetUpgradeValByKey("GOLD") > upgradeItem.cost[currentLevelVal])
 			{
@@ -276,8 +276,8 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 		}
 		// Starts the right-hand column again at the top row.
-		offset_x = 0;
-		if (GUI.Button(new Rect(Screen.width - 110, start_x, 100, button_height), tankMngObj.ip_I18NObj.GetLocalString("ST0100")))
+		offset_y = 0;
+		if (GUI.Button(new Rect(Screen.width - 110, start_y, 100, button_height), tankMngObj.ip_I18NObj.GetLocalString("ST0100")))
 		{
 			// Switches only between language 0 and language 1; any other index goes to 0.
 			if (tankMngObj.languageIdx == 0)
@@ -289,8 +289,8 @@ public class TKD_SettingCtl : MonoBehaviour
 				tankMngObj.SetLanguage(0);
 			}
 		}
-		offset_x = (int)(offset_x + (button_height + button_height * 0.1f));
-		if (GUI.Button(new Rect(Screen.width - 110, start_x + offset_x, 100, button_height), tankMngObj.ip_I18NObj.GetLocalString("ST0101")))
+		offset_y = (int)(offset_y + (button_height + button_height * 0.1f));
+		if (GUI.Button(new Rect(Screen.width - 110, start_y + offset_y, 100, button_height), tankMngObj.ip_I18NObj.GetLocalString("ST0101")))
 		{
 			// Gold is granted again after the reset, so a reset leaves 100000 gold, the same as a
 			// first run.

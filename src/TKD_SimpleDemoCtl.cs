@@ -15,7 +15,7 @@ public class TKD_SimpleDemoCtl : MonoBehaviour
 	public virtual void Start()
 	{
 		tankMngObj = ((TK_Manager)(GameObject.Find("TankKitManager").GetComponent(typeof(TK_Manager))));
-		myTankCtl = tankMngObj.SpawnTank("PlayerTank", "Player", "TANK0", new Vector3(0, 0, 0), Quaternion.Euler(0, 180, 0));
+		myTankCtl = tankMngObj.SpawnTank("PlayerTank", "Player", "TANK0", Vector3.zero, Quaternion.Euler(0, 180, 0));
 		// Turns off auto-fire, so the tank fires only when Space is pressed.
 		myTankCtl.autoFireFlag = false;
 	}

@@ -36,7 +36,7 @@ public class TK_TankCtl : MonoBehaviour {
 	public float elevationAngleLimit = 0; //Height angle of the level toward
 	public float weight = 0; //Tank weight
 	
-	public Vector3 bodyCenter = new Vector3(0, 0, 0);
+	public Vector3 bodyCenter = Vector3.zero;
 	public float bodyWidth = 0;
 	public float bodyHeight = 0;
 	
@@ -81,7 +81,7 @@ public class TK_TankCtl : MonoBehaviour {
 	
 	//Temporary data
 	public Vector3 lastAimPos = Vector3.zero; //Position of the last shot
-	public Vector3 lastMyPos = Vector3.zero; //Position of the last shot
+	public Vector3 lastMyPos = Vector3.zero; //This tank's position at the last aim
 	public Vector3 lastAimPosition = Vector3.zero;
 		
 	public GameObject bodyObj = null;
@@ -124,31 +124,31 @@ public class TK_TankCtl : MonoBehaviour {
 		flowTextObj = go;
 
 		//Create a hawkeye ...
-		TK_RadarCtl hawkeyeRadarCtl;
-		SphereCollider hawkeyeColliderCtl;
+		TK_RadarCtl radarCtl;
+		SphereCollider radarColliderCtl;
 
 		go = new GameObject("HawkEye");
 		go.layer = 2;
 		go.transform.parent = this.gameObject.transform;
 		go.transform.localPosition = Vector3.zero;
-		hawkeyeRadarCtl = ((TK_RadarCtl)go.AddComponent(typeof(TK_RadarCtl)));
-		hawkeyeRadarCtl.motherCtl = this;
-		hawkeyeRadarCtl.filter = 1;
-		hawkeyeColliderCtl = ((SphereCollider)go.AddComponent(typeof(SphereCollider)));
-		hawkeyeColliderCtl.radius = hawkeyeRadius;
-		hawkeyeColliderCtl.isTrigger = true;
+		radarCtl = ((TK_RadarCtl)go.AddComponent(typeof(TK_RadarCtl)));
+		radarCtl.motherCtl = this;
+		radarCtl.filter = 1;
+		radarColliderCtl = ((SphereCollider)go.AddComponent(typeof(SphereCollider)));
+		radarColliderCtl.radius = hawkeyeRadius;
+		radarColliderCtl.isTrigger = true;
 		
 		// Magnetic field Create....
 		go = new GameObject("Magnet");
 		go.layer = 2;
 		go.transform.parent = this.gameObject.transform;
 		go.transform.localPosition = Vector3.zero;
-		hawkeyeRadarCtl = ((TK_RadarCtl)go.AddComponent(typeof(TK_RadarCtl)));
-		hawkeyeRadarCtl.motherCtl = this;
-		hawkeyeRadarCtl.filter = 2;
-		hawkeyeColliderCtl = ((SphereCollider)go.AddComponent(typeof(SphereCollider)));
-		hawkeyeColliderCtl.radius = magnetRadius;
-		hawkeyeColliderCtl.isTrigger = true;
+		radarCtl = ((TK_RadarCtl)go.AddComponent(typeof(TK_RadarCtl)));
+		radarCtl.motherCtl = this;
+		radarCtl.filter = 2;
+		radarColliderCtl = ((SphereCollider)go.AddComponent(typeof(SphereCollider)));
+		radarColliderCtl.radius = magnetRadius;
+		radarColliderCtl.isTrigger = true;
 
 		// substitute id check work for unit ID
 		string baseName = this.gameObject.name;

@@ -26,7 +26,7 @@ public class TK_DummyTankCtl : MonoBehaviour {
 	public virtual void Update(){
 		if(this.rigidbody.IsSleeping()){
 			for( int i=0; i< collArray.length ; i++){
-				UnityEngine.Collision coll = collArray[i] as UnityEngine.Collision;
+				Collision coll = collArray[i] as Collision;
 				if(coll.gameObject.name != "Terrain"){
 					// Callback arguments are ok flag, tankID, teamID, tankInfoID, pos, rot, in
 					// that order.

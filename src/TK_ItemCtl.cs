@@ -28,9 +28,9 @@ public class TK_ItemCtl : MonoBehaviour {
 			transform.position = Vector3.Slerp(transform.position, targetPos,  Time.deltaTime * (moveSpeed + speedSum));
 			if(Vector3.Distance(transform.position, targetPos) < 0.5f ) {   // done
 				// Got Cha!	
-				TK_TankCtl targetOfMother = (TK_TankCtl)target.gameObject.GetComponent(typeof(TK_TankCtl));
+				TK_TankCtl targetTankCtl = (TK_TankCtl)target.gameObject.GetComponent(typeof(TK_TankCtl));
 				// The payload text has the form "gold;<amount>".
-				if(targetOfMother) targetOfMother.SendEventToMother(TK_EVENT.OnGetItem, this.gameObject, "gold;" + gold);
+				if(targetTankCtl) targetTankCtl.SendEventToMother(TK_EVENT.OnGetItem, this.gameObject, "gold;" + gold);
 				else {
 					Debug.Log("WE LOST TARGET!!! from Item");
 					}

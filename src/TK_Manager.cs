@@ -29,7 +29,7 @@ public class TK_Manager : MonoBehaviour {
 	/// segments throws; an unknown list or name logs and returns null.
 	/// </summary>
 	public virtual GameObject GetGameObjectByName (string name) {
-		int idx = 0; // local
+		int idx = 0;
 		string[] sa = name.Split('/');
 	
 		if(sa[1] == "Tank") {
@@ -620,10 +620,10 @@ public class TK_Manager : MonoBehaviour {
 		TankInfo tankInfo = GetTankInfoByID(tankInfoID);
 		if(tankInfo == null) return null;
 		
-		GameObject temp = GameObject.Instantiate(GetGameObjectByName("TankKit Resource/Tank/" + tankInfo.prefabName), pos, rot) as GameObject;
-		temp.name = tankInfo.prefabName;
+		GameObject tankObj = GameObject.Instantiate(GetGameObjectByName("TankKit Resource/Tank/" + tankInfo.prefabName), pos, rot) as GameObject;
+		tankObj.name = tankInfo.prefabName;
 		
-		TK_TankCtl tankCtl = temp.GetComponent(typeof(TK_TankCtl)) as TK_TankCtl;
+		TK_TankCtl tankCtl = tankObj.GetComponent(typeof(TK_TankCtl)) as TK_TankCtl;
 		tankCtl.tankInfoID = tankInfoID;
 		tankCtl.tankID = tankID;
 		tankCtl.teamID = teamID;
@@ -639,8 +639,8 @@ public class TK_Manager : MonoBehaviour {
 	/// </summary>
 	public virtual void SpawnTankSafe (string tankID, string teamID, string tankInfoID, Vector3 pos, Quaternion rot, ICallable callbackF) {
 		
-		GameObject temp = GameObject.Instantiate(GetGameObjectByName("TankKit Resource/Tank/DummyTank"), pos, rot) as GameObject;
-		TK_DummyTankCtl dummyTankCtl = temp.GetComponent(typeof(TK_DummyTankCtl)) as TK_DummyTankCtl;
+		GameObject dummyTankObj = GameObject.Instantiate(GetGameObjectByName("TankKit Resource/Tank/DummyTank"), pos, rot) as GameObject;
+		TK_DummyTankCtl dummyTankCtl = dummyTankObj.GetComponent(typeof(TK_DummyTankCtl)) as TK_DummyTankCtl;
 		
 		dummyTankCtl.tankID = tankID;
 		dummyTankCtl.teamID = teamID;

@@ -261,7 +261,7 @@ public class TK_TankCtl : MonoBehaviour {
 	
 	public virtual bool GetWaypointPath(Vector3 pos) //If the target location can not be directly reached the path is set to reach through a waypoint.
 	{
-		System.Collections.ArrayList aryList = new System.Collections.ArrayList();
+		ArrayList aryList = new ArrayList();
 		bool returnValue = waypointGuideManagerCtl.GetPath(this.transform.position, pos, aryList);
 		pathArray = new Vector3[aryList.Count ];
 		for (int i = 0; i < aryList.Count ; i++)
@@ -580,18 +580,18 @@ public class TK_TankCtl : MonoBehaviour {
 	{
 		float d = 0.0f;
 		float v = this.currentVelocity;
-		float temp;
+		float previousV;
 		// This simulates braking step by step with the current deltaTime. Stopping below 0.05 or
 		// on a sign change keeps the loop finite. For example, v 2, acceleration 10 and deltaTime
 		// 0.02 give 0.04 + 0.036 + 0.032 ... until v drops under 0.05.
 		while (v != 0)
 		{
 			d += Mathf.Abs(v) * Time.deltaTime;
-			temp = v;
+			previousV = v;
 			if (!(v <= 0)) v -= this.acceleration * Time.deltaTime;
 			else if (!(v >= 0)) v += this.acceleration * Time.deltaTime;
 			if (!(Mathf.Abs(v) > 0.05f)) v = 0;
-			if (!(temp * v >= 0)) v = 0;
+			if (!(previousV * v >= 0)) v = 0;
 		}
 		return d;
 	}

@@ -262,7 +262,7 @@ public class TK_TankCtl : MonoBehaviour {
 	public virtual bool GetWaypointPath(Vector3 pos) //If the target location can not be directly reached the path is set to reach through a waypoint.
 	{
 		ArrayList aryList = new ArrayList();
-		bool returnValue = waypointGuideManagerCtl.GetPath(this.transform.position, pos, aryList);
+		bool pathFound = waypointGuideManagerCtl.GetPath(this.transform.position, pos, aryList);
 		pathArray = new Vector3[aryList.Count ];
 		for (int i = 0; i < aryList.Count ; i++)
 		{
@@ -273,7 +273,7 @@ public class TK_TankCtl : MonoBehaviour {
 		// used directly, so it must be within the array.
 		pathIdx = waypointGuideManagerCtl.CheckShortCut(this.transform.position, pathArray, pathIdx);
 		this.moveTarget = pathArray[pathIdx ++ ];
-		return returnValue;
+		return pathFound;
 	}
 	
 	public virtual void SetFire() //Function to check the damage if a battle tank
